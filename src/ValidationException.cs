@@ -16,5 +16,12 @@ namespace garlaVia
         {
 
         }
+
+        public ValidationException(string mensage, ValidationExceptionFieldType campo) : base(mensage)
+        {
+            Campo = campo;
+        }
+
+        public ValidationExceptionFieldType? Campo { get; }
     }
 }

@@ -81,13 +81,16 @@ namespace garlaVia.ViewModel
             string rexAapenasLetras = @"^[^0-9]*$";
             // The password may contain only letters, digits, spaces and the symbols listed here.
             string rexAapenasLetrasEmail = @"^[ A-Za-z0-9_@./#&+-]*$";
+            // The popup's masks write "(11)98765-4321" and "123.456.789-09"; their marks are
+            // dropped before the digits-only check.
+            Func<string, string> semMascara = valor => System.Text.RegularExpressions.Regex.Replace(valor, @"[().\- ]", "");
             if (string.IsNullOrEmpty(Nome) || !System.Text.RegularExpressions.Regex.IsMatch(Nome, rexAapenasLetras))
                 throw new ValidationException("Por favor informe um nome válido", ValidationExceptionFieldType.Nome);
-            if (string.IsNullOrEmpty(Telefone) || !System.Text.RegularExpressions.Regex.IsMatch(Telefone, rexSomenteNumeros))
+            if (string.IsNullOrEmpty(Telefone) || !System.Text.RegularExpressions.Regex.IsMatch(semMascara(Telefone), rexSomenteNumeros))
                 throw new ValidationException("Por favor informe um telefone válido", ValidationExceptionFieldType.Telefone);
             if (string.IsNullOrEmpty(Email) || !System.Text.RegularExpressions.Regex.IsMatch(Email, rexEmail))
                 throw new ValidationException("Por favor informe um email válido", ValidationExceptionFieldType.Email);
-            if (string.IsNullOrEmpty(Cpf) || !System.Text.RegularExpressions.Regex.IsMatch(Cpf, rexSomenteNumeros))
+            if (string.IsNullOrEmpty(Cpf) || !System.Text.RegularExpressions.Regex.IsMatch(semMascara(Cpf), rexSomenteNumeros))
                 throw new ValidationException("Por favor informe um CPF válido", ValidationExceptionFieldType.CpfCnpj);
             if (string.IsNullOrEmpty(Senha) || !System.Text.RegularExpressions.Regex.IsMatch(Senha, rexAapenasLetrasEmail))
                 throw new ValidationException("Por favor informe uma senha válida", ValidationExceptionFieldType.Senha);

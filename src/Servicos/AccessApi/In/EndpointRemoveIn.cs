@@ -1,0 +1,7 @@
+namespace garlaVia.Servicos.AccessApi.In
+{
+    public class EndpointRemoveIn
+    {
+        public string codArn { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace garlaVia.Servicos.AccessApi.In
+{
+    public class RecuperarSenhaIn
+    {
+        public string Email { get; set; }
+    }
+}

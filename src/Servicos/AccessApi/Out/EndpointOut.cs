@@ -1,0 +1,7 @@
+namespace garlaVia.Servicos.AccessApi.Out
+{
+    public class EndpointOut
+    {
+        public string EndpointArn { get; set; }
+    }
+}

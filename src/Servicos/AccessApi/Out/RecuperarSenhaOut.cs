@@ -1,0 +1,7 @@
+namespace garlaVia.Servicos.AccessApi.Out
+{
+    public class RecuperarSenhaOut
+    {
+        public bool Enviado { get; set; }
+    }
+}
