@@ -1,0 +1,31 @@
+using garlaVia.Servicos.AccessApi.Out;
+using Plugin.Permissions;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xunit;
+
+namespace garlaVia.Tests
+{
+    public class StartPageTests
+    {
+        [Fact]
+        public async Task AbreSiteComOuSemTokenSalvo()
+        {
+            var site = await Aplicativo.Abrir();
+            Assert.Equal("https://loja.example", Aplicativo.Endereco(site));
+            Assert.NotNull(Sessao.AppConfig);
+            await Aplicativo.Esperar(() => CrossPermissions.Current.Estados.Count == 2);
+            Assert.All(CrossPermissions.Current.Estados.Values, estado => Assert.Equal(PermissionStatus.Granted, estado));
+
+            LoginOut cliente = Servidor.NovoCliente(Servidor.NovoEmail());
+            site = await Aplicativo.Abrir(cliente.EmailToken);
+            string token = Aplicativo.Endereco(site).Replace("https://loja.example/login/loginexternalapp/", "");
+            Assert.NotEqual(cliente.Token, token);
+            Assert.Equal(cliente.EmailToken, Servidor.Loja.TokensLogin[token].EmailToken);
+
+            site = await Aplicativo.Abrir("desconhecido");
+            Assert.Equal("https://loja.example", Aplicativo.Endereco(site));
+            Assert.Equal("", Settings.EmailToken);
+        }
+    }
+}
