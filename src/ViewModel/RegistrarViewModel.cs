@@ -15,11 +15,30 @@ namespace garlaVia.ViewModel
 
         #region propriedades
         public string Nome { get; set; }
-        public string Email { get; set; }
-        public string Senha { get; set; }
         public DateTime? DataNasc { get; set; }
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        // Set by RegistrarPopup(email, senha) after the bindings are made, so both notify.
+        string _Email;
+        public string Email
+        {
+            get => _Email;
+            set
+            {
+                _Email = value;
+                OnPropertyChanged(nameof(Email));
+            }
+        }
+
+        string _Senha;
+        public string Senha
+        {
+            get => _Senha;
+            set
+            {
+                _Senha = value;
+                OnPropertyChanged(nameof(Senha));
+            }
+        }
 
         string _Telefone;
         public string Telefone

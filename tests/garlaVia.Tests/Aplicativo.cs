@@ -3,6 +3,7 @@ using Plataforma;
 using Plugin.Permissions;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -18,7 +19,7 @@ namespace garlaVia.Tests
     {
         public static NavigationPage Navegacao { get; private set; }
 
-        public static async Task<Site> Abrir(string emailToken = null)
+        public static async Task<Site> Abrir(string emailToken = null, Action preparar = null)
         {
             _ = Servidor.Loja;
             Preferences.Clear();
@@ -34,6 +35,7 @@ namespace garlaVia.Tests
             Site.returnUrl = "";
             if (emailToken != null)
                 Settings.EmailToken = emailToken;
+            preparar?.Invoke();
 
             var app = PlataformaForms.Carregar(() => new App());
             app.SendStart();
@@ -62,6 +64,51 @@ namespace garlaVia.Tests
             return alerta.Message;
         }
 
-        public static string Endereco(Site site) => (site.FindByName<HybridWebView>("webView1").Source as UrlWebViewSource)?.Url;
+        /// <summary>
+        /// Waits for the next prompt, answers it and gives the text it offered.
+        /// </summary>
+        public static async Task<string> Prompt(string resposta)
+        {
+            await Esperar(() => PlataformaForms.Prompts.Count > 0);
+            var prompt = PlataformaForms.Prompts[0];
+            PlataformaForms.Prompts.RemoveAt(0);
+            prompt.SetResult(resposta);
+            return prompt.InitialValue;
+        }
+
+        public static HybridWebView WebView(Site site) => site.FindByName<HybridWebView>("webView1");
+
+        public static string Endereco(Site site) => (WebView(site).Source as UrlWebViewSource)?.Url;
+
+        /// <summary>
+        /// Raises Navigating as the web view's renderer would; true when the page cancelled it.
+        /// </summary>
+        public static bool Navegar(Site site, string url)
+        {
+            var args = new WebNavigatingEventArgs(WebNavigationEvent.NewPage, null, url);
+            ((IWebViewController)WebView(site)).SendNavigating(args);
+            return args.Cancel;
+        }
+
+        public static void Carregou(Site site, string url, WebNavigationResult resultado = WebNavigationResult.Success)
+        {
+            ((IWebViewController)WebView(site)).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, null, url, resultado));
+        }
+
+        public static T Popup<T>() where T : Page => PopupNavigation.Instance.PopupStack.Count > 0 ? PopupNavigation.Instance.PopupStack[PopupNavigation.Instance.PopupStack.Count - 1] as T : null;
+
+        /// <summary>
+        /// Types into an entry; the page's masks run on TextChanged, and the text is returned.
+        /// </summary>
+        public static string Digitar(Page pagina, string entrada, string texto)
+        {
+            var campo = pagina.FindByName<Entry>(entrada);
+            campo.Text = texto;
+            return campo.Text;
+        }
+
+        public static void Concluir(Page pagina, string entrada) => ((IEntryController)pagina.FindByName<Entry>(entrada)).SendCompleted();
+
+        public static string Login(string emailToken) => "https://loja.example/login/loginexternalapp/" + Servidor.Loja.TokensLogin.Last(t => t.Value.EmailToken == emailToken).Key;
     }
 }

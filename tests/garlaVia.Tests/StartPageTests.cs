@@ -19,9 +19,8 @@ namespace garlaVia.Tests
 
             LoginOut cliente = Servidor.NovoCliente(Servidor.NovoEmail());
             site = await Aplicativo.Abrir(cliente.EmailToken);
-            string token = Aplicativo.Endereco(site).Replace("https://loja.example/login/loginexternalapp/", "");
-            Assert.NotEqual(cliente.Token, token);
-            Assert.Equal(cliente.EmailToken, Servidor.Loja.TokensLogin[token].EmailToken);
+            Assert.Equal(Aplicativo.Login(cliente.EmailToken), Aplicativo.Endereco(site));
+            Assert.NotEqual(Aplicativo.Login(cliente.EmailToken), "https://loja.example/login/loginexternalapp/" + cliente.Token);
 
             site = await Aplicativo.Abrir("desconhecido");
             Assert.Equal("https://loja.example", Aplicativo.Endereco(site));
