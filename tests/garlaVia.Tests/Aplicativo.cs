@@ -107,6 +107,16 @@ namespace garlaVia.Tests
             return campo.Text;
         }
 
+        /// <summary>
+        /// Focuses the entry and leaves it, as the user's tap on the next field would.
+        /// </summary>
+        public static void Deixar(Page pagina, string entrada)
+        {
+            var campo = pagina.FindByName<Entry>(entrada);
+            campo.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            campo.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+        }
+
         public static void Concluir(Page pagina, string entrada) => ((IEntryController)pagina.FindByName<Entry>(entrada)).SendCompleted();
 
         public static string Login(string emailToken) => "https://loja.example/login/loginexternalapp/" + Servidor.Loja.TokensLogin.Last(t => t.Value.EmailToken == emailToken).Key;
