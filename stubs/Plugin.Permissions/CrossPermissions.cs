@@ -8,7 +8,7 @@ using Xamarin.Essentials;
 
 namespace Plugin.Permissions.Abstractions
 {
-    public enum Permission { Unknown, Location, Camera }
+    public enum Permission { Location, Camera }
 }
 
 namespace Plugin.Permissions
