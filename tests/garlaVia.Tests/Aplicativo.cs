@@ -95,7 +95,7 @@ namespace garlaVia.Tests
             ((IWebViewController)WebView(site)).SendNavigated(new WebNavigatedEventArgs(WebNavigationEvent.NewPage, null, url, resultado));
         }
 
-        public static T Popup<T>() where T : Page => PopupNavigation.Instance.PopupStack.Count > 0 ? PopupNavigation.Instance.PopupStack[PopupNavigation.Instance.PopupStack.Count - 1] as T : null;
+        public static T Popup<T>() where T : Page => PopupNavigation.Instance.PopupStack.LastOrDefault() as T;
 
         /// <summary>
         /// Types into an entry; the page's masks run on TextChanged, and the text is returned.
