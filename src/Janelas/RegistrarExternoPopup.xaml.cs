@@ -4,6 +4,7 @@ using garlaVia.Servicos.AccessApi.In;
 using garlaVia.ViewModel;
 using Rg.Plugins.Popup.Services;
 using System;
+using System.Globalization;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -161,9 +162,9 @@ namespace garlaVia.Janelas
 
         private void TxtDataNasci_Unfocused(object sender, FocusEventArgs e)
         {
-            // DateTime.TryParse reads the text with the current culture, so the dd/MM/yyyy order
-            // only holds where that culture uses it; unparseable text clears the date.
-            if (!String.IsNullOrEmpty(TxtDataNasci.Text) && DateTime.TryParse(TxtDataNasci.Text, out DateTime data))
+            // The text is read as the mask's dd/MM/yyyy whatever the device's culture; unparseable
+            // text clears the date.
+            if (!String.IsNullOrEmpty(TxtDataNasci.Text) && DateTime.TryParseExact(TxtDataNasci.Text, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime data))
                 ViewModel.DataNasc = data;
             else ViewModel.DataNasc = null;
         }

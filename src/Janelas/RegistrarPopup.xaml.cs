@@ -5,6 +5,7 @@ using garlaVia.Servicos.AccessApi.In;
 using garlaVia.Servicos.AccessApi.Out;
 using garlaVia.ViewModel;
 using System;
+using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -155,12 +156,12 @@ namespace garlaVia.Janelas
 
         /// <summary>
         /// The date is parsed only when focus leaves the field, so DataNasc can lag behind the text
-        /// until then. TryParse uses the current culture.
+        /// until then. The text is read as the mask's dd/MM/yyyy, whatever the device's culture.
         /// </summary>
         private void TxtDataNasci_Unfocused(object sender, FocusEventArgs e)
         {
             if (!string.IsNullOrEmpty(TxtDataNasci.Text) &&
-                DateTime.TryParse(TxtDataNasci.Text, out DateTime _date))
+                DateTime.TryParseExact(TxtDataNasci.Text, "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime _date))
                 ViewModel.DataNasc = _date;
             else
                 ViewModel.DataNasc = null;

@@ -1,6 +1,7 @@
 using garlaVia.Janelas;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading.Tasks;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -25,6 +26,18 @@ namespace garlaVia.Tests
             return await Aplicativo.Alerta();
         }
 
+        /// <summary>
+        /// Types the birth date and leaves the field on a device whose culture puts the month first.
+        /// </summary>
+        static void DeixarDataNoCelularAmericano(Page popup, string digitos)
+        {
+            var cultura = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            Aplicativo.Digitar(popup, "TxtDataNasci", digitos);
+            Aplicativo.Deixar(popup, "TxtDataNasci");
+            CultureInfo.CurrentCulture = cultura;
+        }
+
         [Fact]
         public async Task CadastrarComMascaras()
         {
@@ -45,7 +58,7 @@ namespace garlaVia.Tests
             Aplicativo.Deixar(popup, "TxtDataNasci");
             Assert.Equal("Por favor informe uma data de nascimento válida (dd/mm/aaaa)", await Cadastrar(popup, "TxtSenha"));
             Assert.Equal("01/02/2000", Aplicativo.Digitar(popup, "TxtDataNasci", "01022000"));
-            Aplicativo.Deixar(popup, "TxtDataNasci");
+            DeixarDataNoCelularAmericano(popup, "01022000");
 
             Servidor.NovoCliente(email);
             Assert.Equal("Já existe um cadastro com este e-mail.", await Cadastrar(popup, "TxtSenha"));
@@ -55,7 +68,7 @@ namespace garlaVia.Tests
             await Aplicativo.Esperar(() => Aplicativo.Popup<Page>() == null);
             var cliente = Servidor.Loja.PorEmail(email);
             Assert.Equal(cliente.EmailToken, Settings.EmailToken);
-            Assert.Equal(("(11)98765-4321", "123.456.789-09", "segredo"), (cliente.Tel, cliente.CpfCnpj, cliente.Senha));
+            Assert.Equal(("(11)98765-4321", "123.456.789-09", "segredo", new DateTime(2000, 2, 1)), (cliente.Tel, cliente.CpfCnpj, cliente.Senha, cliente.DataNasc));
             Assert.Equal(Aplicativo.Login(cliente.EmailToken) + "?urlReturn=https://loja.example/conta", Aplicativo.Endereco((Site)Aplicativo.Navegacao.CurrentPage));
         }
 
@@ -76,11 +89,12 @@ namespace garlaVia.Tests
             Assert.Equal("(11)9876-543", Aplicativo.Digitar(popup, "TxtTelefone", "119876543"));
             Assert.Equal("preencha um telefone válido!", await Cadastrar(popup, "TxtEmail"));
             Aplicativo.Digitar(popup, "TxtTelefone", "11987654321");
+            DeixarDataNoCelularAmericano(popup, "25121990");
             Aplicativo.Concluir(popup, "TxtEmail");
             await Aplicativo.Esperar(() => Aplicativo.Popup<Page>() == null);
             var cliente = Servidor.Loja.PorEmail(email);
             Assert.Equal(cliente.EmailToken, Settings.EmailToken);
-            Assert.Equal((id, (int)Servicos.AccessApi.TipoOrigem.google, "123.456.789-09"), (cliente.ProviderId, cliente.Origem, cliente.CpfCnpj));
+            Assert.Equal((id, (int)Servicos.AccessApi.TipoOrigem.google, "123.456.789-09", new DateTime(1990, 12, 25)), (cliente.ProviderId, cliente.Origem, cliente.CpfCnpj, cliente.DataNasc));
         }
     }
 }
