@@ -57,7 +57,7 @@ namespace garlaVia.Janelas
                     {
                         SNSUtils.VerificaEndpointClienteAsnc();
 
-                        janela.webView1.Source = $"https://loja.example/login/loginexternalapp/{Sessao.LoginToken}" + (string.IsNullOrEmpty(returnUrl) ? "" : "?urlReturn=" + returnUrl);
+                        janela.webView1.Source = $"https://loja.example/login/loginexternalapp/{Sessao.LoginToken}" + (string.IsNullOrEmpty(returnUrl) ? "" : "?urlReturn=" + HttpUtility.UrlEncode(returnUrl));
                         // The login token is cleared after it is placed in the URL, so the next
                         // call to Logar signs in again from the saved email token.
                         Sessao.LoginToken = string.Empty;
@@ -123,7 +123,7 @@ namespace garlaVia.Janelas
                 {
                     // Unlike Logar, an absolute return URL starting with "http" is dropped, so
                     // only relative return paths are passed on.
-                    webView1.Source = $"https://loja.example/login/loginexternalapp/{Sessao.LoginToken}" + (string.IsNullOrEmpty(returnUrl) || returnUrl.StartsWith("http") ? "" : "?urlReturn=" + returnUrl);
+                    webView1.Source = $"https://loja.example/login/loginexternalapp/{Sessao.LoginToken}" + (string.IsNullOrEmpty(returnUrl) || returnUrl.StartsWith("http") ? "" : "?urlReturn=" + HttpUtility.UrlEncode(returnUrl));
                     Sessao.LoginToken = string.Empty;
                 }
                 else

@@ -73,7 +73,7 @@ namespace System
 
         public static bool IsHtml(this string arg0)
         {
-            return Regex.IsMatch(arg0, "<(\\s*[(\\/?)\\w+]*)");
+            return Regex.IsMatch(arg0, "<(\\s*[(\\/?)\\w+]+)");
         }
 
         /// <summary>

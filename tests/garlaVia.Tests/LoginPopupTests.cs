@@ -54,7 +54,7 @@ namespace garlaVia.Tests
             Aplicativo.Concluir(popup, "TxtSenha");
             await Aplicativo.Esperar(() => Aplicativo.Popup<Page>() == null);
             Assert.Equal(cliente.EmailToken, Settings.EmailToken);
-            Assert.Equal(Aplicativo.Login(cliente.EmailToken) + "?urlReturn=https://loja.example/conta", Aplicativo.Endereco((Site)Aplicativo.Navegacao.CurrentPage));
+            Assert.Equal(Aplicativo.Login(cliente.EmailToken) + "?urlReturn=https%3a%2f%2floja.example%2fconta", Aplicativo.Endereco((Site)Aplicativo.Navegacao.CurrentPage));
         }
 
         [Fact]

@@ -69,7 +69,7 @@ namespace garlaVia.Tests
             var cliente = Servidor.Loja.PorEmail(email);
             Assert.Equal(cliente.EmailToken, Settings.EmailToken);
             Assert.Equal(("(11)98765-4321", "123.456.789-09", "segredo", new DateTime(2000, 2, 1)), (cliente.Tel, cliente.CpfCnpj, cliente.Senha, cliente.DataNasc));
-            Assert.Equal(Aplicativo.Login(cliente.EmailToken) + "?urlReturn=https://loja.example/conta", Aplicativo.Endereco((Site)Aplicativo.Navegacao.CurrentPage));
+            Assert.Equal(Aplicativo.Login(cliente.EmailToken) + "?urlReturn=https%3a%2f%2floja.example%2fconta", Aplicativo.Endereco((Site)Aplicativo.Navegacao.CurrentPage));
         }
 
         [Fact]

@@ -42,7 +42,7 @@ namespace garlaVia.Tests
             Aplicativo.WebView(site).InvokeAction("https://loja.example/Sair");
             Aplicativo.WebView(site).InvokeAction("https://loja.example/carrinho");
             Assert.Null(Aplicativo.Popup<Page>());
-            Assert.EndsWith("?urlReturn=https://loja.example/carrinho", Aplicativo.Endereco(site));
+            Assert.EndsWith("?urlReturn=https%3a%2f%2floja.example%2fcarrinho", Aplicativo.Endereco(site));
             Assert.StartsWith(Aplicativo.Login(cliente.EmailToken) + "?", Aplicativo.Endereco(site));
 
             site = await Aplicativo.Abrir();
