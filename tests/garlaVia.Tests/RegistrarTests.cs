@@ -27,15 +27,17 @@ namespace garlaVia.Tests
         }
 
         /// <summary>
-        /// Types the birth date and leaves the field on a device whose culture puts the month first.
+        /// Types the birth date and leaves the field on a device whose culture puts the month first;
+        /// the masked text is returned.
         /// </summary>
-        static void DeixarDataNoCelularAmericano(Page popup, string digitos)
+        static string DeixarDataNoCelularAmericano(Page popup, string digitos)
         {
             var cultura = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("en-US");
-            Aplicativo.Digitar(popup, "TxtDataNasci", digitos);
+            string texto = Aplicativo.Digitar(popup, "TxtDataNasci", digitos);
             Aplicativo.Deixar(popup, "TxtDataNasci");
             CultureInfo.CurrentCulture = cultura;
+            return texto;
         }
 
         [Fact]
@@ -57,8 +59,7 @@ namespace garlaVia.Tests
             Assert.Equal("99", Aplicativo.Digitar(popup, "TxtDataNasci", "99"));
             Aplicativo.Deixar(popup, "TxtDataNasci");
             Assert.Equal("Por favor informe uma data de nascimento válida (dd/mm/aaaa)", await Cadastrar(popup, "TxtSenha"));
-            Assert.Equal("01/02/2000", Aplicativo.Digitar(popup, "TxtDataNasci", "01022000"));
-            DeixarDataNoCelularAmericano(popup, "01022000");
+            Assert.Equal("01/02/2000", DeixarDataNoCelularAmericano(popup, "01022000"));
 
             Servidor.NovoCliente(email);
             Assert.Equal("Já existe um cadastro com este e-mail.", await Cadastrar(popup, "TxtSenha"));
