@@ -159,7 +159,7 @@ namespace garlaVia.Janelas
 
                     if (DeviceInfo.Platform == DevicePlatform.iOS)
                     {
-                        janela.webView1.Eval(string.Format("$.postIOsVersion('{0}');", "dklPczo5MQ=="));
+                        janela.webView1.Eval(string.Format("$.postIOsVersion('{0}');", Parametrizacao.versaoIos));
                     }
                 }
                 else
