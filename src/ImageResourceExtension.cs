@@ -19,9 +19,7 @@ namespace garlaVia
 
             // Source must be the full embedded resource name in this assembly, e.g.
             // "garlaVia.Images.no_wifi.png".
-            var imageSource = ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
-
-            return imageSource;
+            return ImageSource.FromResource(Source, typeof(ImageResourceExtension).GetTypeInfo().Assembly);
         }
     }
 }

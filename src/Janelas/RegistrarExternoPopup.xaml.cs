@@ -52,7 +52,7 @@ namespace garlaVia.Janelas
                     // Validation errors are thrown and shown by the ValidationException handler,
                     // so no request is sent for invalid input.
                     ViewModel.Validar();
-                    using (var loading = UserDialogs.Instance.Loading("Registrando..."))
+                    using (UserDialogs.Instance.Loading("Registrando..."))
                     {
                         var loginOut = AccessApiService.Registrar(new RegistrarExternoIn()
                         {

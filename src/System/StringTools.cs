@@ -41,7 +41,7 @@ namespace System
         public static string RemoverAcentos(this string arg0)
         {
             var r = new Regex("[^a-zA-Z0-9 -]");
-            return r.Replace(arg0.Normalize(NormalizationForm.FormD).ToString().TrimEndStart(), "");
+            return r.Replace(arg0.Normalize(NormalizationForm.FormD).TrimEndStart(), "");
         }
 
         public static string SomenteDigitos(this string arg0)

@@ -34,8 +34,7 @@ namespace System
             var attr = e.GetEnumAnyAttribute(typeof(DescriptionAttribute));
             if (attr != null)
             {
-                var des = (attr as DescriptionAttribute).Description;
-                return des;
+                return (attr as DescriptionAttribute).Description;
             }
 
             return string.Empty;
@@ -50,8 +49,7 @@ namespace System
             var attr = e.GetEnumAnyAttribute(typeof(DefaultValueAttribute));
             if (attr != null)
             {
-                var des = (attr as DefaultValueAttribute).Value;
-                return des;
+                return (attr as DefaultValueAttribute).Value;
             }
 
             return e;
@@ -63,8 +61,7 @@ namespace System
             // no member here, and the [0] index then throws.
             if (e.GetType().GetMember(e.ToString())[0].GetCustomAttributes(attrType, false).Any())
             {
-                var attr = e.GetType().GetMember(e.ToString())[0].GetCustomAttributes(attrType, false)[0];
-                return attr;
+                return e.GetType().GetMember(e.ToString())[0].GetCustomAttributes(attrType, false)[0];
             }
             else
             {
