@@ -38,42 +38,42 @@ namespace System
         /// drops the marks and anything else outside ASCII letters, digits, space and hyphen, e.g.
         /// "São Paulo!" -&gt; "Sao Paulo".
         /// </summary>
-        public static string RemoverAcentos(this string arg0)
+        public static string RemoverAcentos(this string texto)
         {
             var r = new Regex("[^a-zA-Z0-9 -]");
-            return r.Replace(arg0.Normalize(NormalizationForm.FormD).TrimEndStart(), "");
+            return r.Replace(texto.Normalize(NormalizationForm.FormD).TrimEndStart(), "");
         }
 
-        public static string SomenteDigitos(this string arg0)
+        public static string SomenteDigitos(this string texto)
         {
             // Keeps digits only, e.g. "123.456.789-09" -> "12345678909"; a null input throws.
-            return Regex.Replace(arg0, "[^0-9]", "");
+            return Regex.Replace(texto, "[^0-9]", "");
         }
 
-        public static string TrimEndStart(this string arg0)
+        public static string TrimEndStart(this string texto)
         {
-            return arg0.TrimEnd().TrimStart();
+            return texto.TrimEnd().TrimStart();
         }
 
-        public static string EmptyOrWhiteSpaceToNull(this string arg0)
+        public static string EmptyOrWhiteSpaceToNull(this string texto)
         {
-            return string.IsNullOrWhiteSpace(arg0) ? null : arg0;
+            return string.IsNullOrWhiteSpace(texto) ? null : texto;
         }
 
-        public static string MultiplesReplace(this string arg0, string[] oldValues, string newValue)
+        public static string MultiplesReplace(this string texto, string[] oldValues, string newValue)
         {
             foreach (var oldValue in oldValues)
             {
                 // Replacements run in array order, so text produced by one replacement can be
                 // matched by a later old value.
-                arg0 = arg0.Replace(oldValue, newValue);
+                texto = texto.Replace(oldValue, newValue);
             }
-            return arg0;
+            return texto;
         }
 
-        public static bool IsHtml(this string arg0)
+        public static bool IsHtml(this string texto)
         {
-            return Regex.IsMatch(arg0, "<(\\s*[(\\/?)\\w+]+)");
+            return Regex.IsMatch(texto, "<(\\s*[(\\/?)\\w+]+)");
         }
 
         /// <summary>
