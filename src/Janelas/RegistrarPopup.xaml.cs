@@ -114,44 +114,44 @@ namespace garlaVia.Janelas
         /// </summary>
         private void TxtDocumento_TextChanged(object sender, TextChangedEventArgs e)
         {
-            String aux = StringTools.SomenteDigitos(TxtDocumento.Text);
-            if (aux.Length > 3)
-                aux = aux.Insert(3, ".");
-            if (aux.Length > 7)
-                aux = aux.Insert(7, ".");
-            if (aux.Length > 11)
-                aux = aux.Insert(11, "-");
+            String documento = StringTools.SomenteDigitos(TxtDocumento.Text);
+            if (documento.Length > 3)
+                documento = documento.Insert(3, ".");
+            if (documento.Length > 7)
+                documento = documento.Insert(7, ".");
+            if (documento.Length > 11)
+                documento = documento.Insert(11, "-");
 
-            TxtDocumento.Text = aux;
+            TxtDocumento.Text = documento;
         }
 
         private void TxtTelefone_TextChanged(object sender, TextChangedEventArgs e)
         {
             // A leading "(" is added only when there is at least one digit.
-            String t = StringTools.SomenteDigitos(TxtTelefone.Text).Length > 0 ? "(" + StringTools.SomenteDigitos(TxtTelefone.Text) : "";
+            String telefone = StringTools.SomenteDigitos(TxtTelefone.Text).Length > 0 ? "(" + StringTools.SomenteDigitos(TxtTelefone.Text) : "";
 
-            if (t.Length > 3)
-                t = t.Insert(3, ")");
+            if (telefone.Length > 3)
+                telefone = telefone.Insert(3, ")");
             // With 11 digits, 11987654321 becomes (11)98765-4321, and the dash goes at index 9.
             // With 10 digits, 1133334444 becomes (11)3333-4444, and the dash goes at index 8.
-            if (t.Length == 13)
-                t = t.Insert(9, "-");
-            else if (t.Length > 8)
-                t = t.Insert(8, "-");
+            if (telefone.Length == 13)
+                telefone = telefone.Insert(9, "-");
+            else if (telefone.Length > 8)
+                telefone = telefone.Insert(8, "-");
 
             // The result is capped at 14 characters, matching MaxLength.
-            TxtTelefone.Text = t.Substring(0, Math.Min(14, t.Length));
+            TxtTelefone.Text = telefone.Substring(0, Math.Min(14, telefone.Length));
         }
 
         private void TxtDataNasci_TextChanged(object sender, TextChangedEventArgs e)
         {
             // Example: 01022000 becomes 01/02/2000, capped at 10 characters.
-            String aux = StringTools.SomenteDigitos(TxtDataNasci.Text);
-            if (aux.Length > 2)
-                aux = aux.Insert(2, "/");
-            if (aux.Length > 5)
-                aux = aux.Insert(5, "/");
-            TxtDataNasci.Text = aux.Substring(0, Math.Min(10, aux.Length));
+            String data = StringTools.SomenteDigitos(TxtDataNasci.Text);
+            if (data.Length > 2)
+                data = data.Insert(2, "/");
+            if (data.Length > 5)
+                data = data.Insert(5, "/");
+            TxtDataNasci.Text = data.Substring(0, Math.Min(10, data.Length));
         }
 
         /// <summary>

@@ -97,13 +97,13 @@ namespace garlaVia.ViewModel
             string rexEmail = @"^([\w\. ]+)@([\w\. ]+)(\.[\w]{2,3})$";
             // Matches any string that contains no digit, so letters, spaces and punctuation all
             // pass for the name.
-            string rexAapenasLetras = @"^[^0-9]*$";
+            string rexApenasLetras = @"^[^0-9]*$";
             // The password may contain only letters, digits, spaces and the symbols listed here.
-            string rexAapenasLetrasEmail = @"^[ A-Za-z0-9_@./#&+-]*$";
+            string rexSenha = @"^[ A-Za-z0-9_@./#&+-]*$";
             // The popup's masks write "(11)98765-4321" and "123.456.789-09"; their marks are
             // dropped before the digits-only check.
             Func<string, string> semMascara = valor => System.Text.RegularExpressions.Regex.Replace(valor, @"[().\- ]", "");
-            if (string.IsNullOrEmpty(Nome) || !System.Text.RegularExpressions.Regex.IsMatch(Nome, rexAapenasLetras))
+            if (string.IsNullOrEmpty(Nome) || !System.Text.RegularExpressions.Regex.IsMatch(Nome, rexApenasLetras))
                 throw new ValidationException("Por favor informe um nome válido", ValidationExceptionFieldType.Nome);
             if (string.IsNullOrEmpty(Telefone) || !System.Text.RegularExpressions.Regex.IsMatch(semMascara(Telefone), rexSomenteNumeros))
                 throw new ValidationException("Por favor informe um telefone válido", ValidationExceptionFieldType.Telefone);
@@ -111,7 +111,7 @@ namespace garlaVia.ViewModel
                 throw new ValidationException("Por favor informe um email válido", ValidationExceptionFieldType.Email);
             if (string.IsNullOrEmpty(Cpf) || !System.Text.RegularExpressions.Regex.IsMatch(semMascara(Cpf), rexSomenteNumeros))
                 throw new ValidationException("Por favor informe um CPF válido", ValidationExceptionFieldType.CpfCnpj);
-            if (string.IsNullOrEmpty(Senha) || !System.Text.RegularExpressions.Regex.IsMatch(Senha, rexAapenasLetrasEmail))
+            if (string.IsNullOrEmpty(Senha) || !System.Text.RegularExpressions.Regex.IsMatch(Senha, rexSenha))
                 throw new ValidationException("Por favor informe uma senha válida", ValidationExceptionFieldType.Senha);
             // DataNasc is null when the date text was empty or could not be parsed when the field
             // lost focus.
